@@ -52,7 +52,7 @@ namespace NativeUI
 
         public int CurrentSelection
         {
-            get { return MenuItems.Count == 0 ? 0 : index % MenuItems.Count; }
+            get { return index; }
             set { index = MenuItems.Count == 0 ? 0 : (value % MenuItems.Count + MenuItems.Count) % MenuItems.Count; }
         }
 

@@ -21,7 +21,6 @@ namespace GTA
 
         public static Player Player;
         public static List<Ped> Peds;
-        public static int Time;
         // Notifications, sounds and the peds' new animations or tasks, until the host reads them.
         public static List<string> Shown;
         // Text drawn in the current frame.
@@ -42,7 +41,6 @@ namespace GTA
             Shown = new List<string>();
             Drawn = new List<string>();
             Pressed = new List<Keys>();
-            Time = 0;
             Player = new Player(new Ped(0, Gender.Male, new Vector3()));
             Player.Character.IsPlayer = true;
             Player.Character.Group = 1;
@@ -61,7 +59,6 @@ namespace GTA
         /// </summary>
         public static void Pass(int ms)
         {
-            Time += ms;
             Pressed.Clear();
             Vector3 from = Player.Character.Position;
             foreach (Ped ped in Peds)
