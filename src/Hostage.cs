@@ -593,14 +593,16 @@ namespace braraNor
         //Static methods
         public static void Free(int index)
         {
-            // Frees the hostage at this index: removes its blip, makes the ped flee from the
-            // player, then drops it from the list. An index outside the list throws; a ped that no
-            // longer exists leaves the entry in place.
+            // Frees the hostage at this index: removes its blip, takes it out of the player's
+            // group, makes the ped flee from the player, then drops it from the list. An index
+            // outside the list throws; a ped that no longer exists leaves the entry in place.
             if (Main.hostage_List[index] != null && Main.hostage_List[index].pedestrian.Exists())
             {
                 if (Main.hostage_List[index].HasBlip) Main.hostage_List[index].RemoveBlip();
+                Main.hostage_List[index].StopFollow();
                 Main.hostage_List[index].pedestrian.Task.ClearAllImmediately();
                 Main.hostage_List[index].pedestrian.Task.FleeFrom(Game.Player.Character);
+                Main.hostage_List[index].pedestrian.IsPersistent = false;
                 Remove(index);
             }
         }
@@ -613,6 +615,7 @@ namespace braraNor
             {
                 if (Main.hostage_List[index].HasBlip) Main.hostage_List[index].RemoveBlip();
                 Main.hostage_List[index].pedestrian.Kill();
+                Main.hostage_List[index].pedestrian.IsPersistent = false;
                 Remove(index);
             }
         }

@@ -105,12 +105,10 @@ namespace braraNor
 
 		//Methods
 
+		static Random rand = new Random();
+
 		public static int Rand(int min, int max)
 		{
-			// A new Random is created on every call. Calls made within the same clock tick can
-			// share a seed and return equal values, so a first name and surname drawn together may
-			// use correlated indices.
-			Random rand = new Random();
 			int n = rand.Next(min, max);
 			return n;
 		}
@@ -148,8 +146,8 @@ namespace braraNor
 		}
 
 		/// <summary>
-		/// After a dead hostage is removed, i is not decremented, so the next entry is skipped
-		/// until the next tick.
+		/// A dead hostage is removed, the menus close so they index no stale entry, and i steps
+		/// back so the next entry is still updated this tick.
 		/// </summary>
 		void Update(object sender, EventArgs e)
 		{
@@ -162,12 +160,14 @@ namespace braraNor
 				{
 					if(hostage_List[i].HasBlip)
 						hostage_List[i].RemoveBlip();
+					menu.Close();
 					hostage_List.Remove(hostage_List[i]);
+					i--;
 				}
 				
 			}
-			// GetTargetedPed returns null when the player is not aiming, and then thisPed.Exists()
-			// throws. The empty catch turns that case into "no candidate this tick".
+			// GetTargetedPed returns null when the player is not aiming at a ped, and then
+			// thisPed.Exists() throws. The empty catch turns that case into "no candidate this tick".
 			try
 			{
 				Ped thisPed = GetTargetedPed(Game.Player); //Targeted ped
@@ -255,9 +255,8 @@ namespace braraNor
 
 		Ped GetTargetedPed(Player player)
 		{
-			// The as-cast yields null for a non-ped target, and Exists() is then called on that
-			// null.
-			if(Game.Player.IsAiming && (player.GetTargetedEntity() as Ped).Exists())
+			// A vehicle or object that the player aims at is no ped, so it gives null.
+			if(Game.Player.IsAiming && player.GetTargetedEntity() is Ped && (player.GetTargetedEntity() as Ped).Exists())
 			{
 				return player.GetTargetedEntity() as Ped;
 			}

@@ -34,6 +34,7 @@ namespace braraNor
 
         private void Initialize()
         {
+            pool_Menu = new MenuPool();
             // instantiate main menu (list of hostages)
             menu_Main = new UIMenu("Hostages V", "~b~Hostages V Interaction Menu"); // Sets the menu items and stuff.
             menu_Main.MouseControlsEnabled = false;
@@ -93,8 +94,7 @@ namespace braraNor
             }
             else
             {
-                // Closes anything already open before the pool is refilled. Initialize adds new
-                // menus to the same pool on every open.
+                // Closes anything already open before Initialize builds a new pool.
                 Close(); // making sure it isn't open already.
                 Initialize();
                 open = true;

@@ -186,9 +186,12 @@ namespace braraNor.Tests
             Ped first = TakeHostage(5), second = TakeHostage(6);
             OpenOptions(2);
             Choose(HostageOptions._TOGGLE_BLIP);
+            Choose(HostageOptions._STAND);
+            Choose(HostageOptions._FOLLOW);
             Choose(HostageOptions._FREE);
             Assert.Equal("flee from player", second.Activity);
             Assert.Null(second.CurrentBlip);
+            Assert.NotEqual(Game.Player.Character.Group, second.Group);
             Assert.Same(first, Main.hostage_List.Single().Pedestrian);
             Assert.Empty(World.Drawn);
         }
@@ -199,12 +202,13 @@ namespace braraNor.Tests
             Ped ped = TakeHostage(5);
             OpenOptions(1);
             Choose(HostageOptions._TOGGLE_BLIP);
-            Press(Keys.F10);
             Assert.NotNull(ped.CurrentBlip);
             ped.Kill();
             Script.Frame();
             Assert.Empty(Main.hostage_List);
             Assert.Null(ped.CurrentBlip);
+            Script.Frame();
+            Assert.Empty(World.Drawn);
         }
     }
 }
