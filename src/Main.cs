@@ -256,7 +256,7 @@ namespace braraNor
 		Ped GetTargetedPed(Player player)
 		{
 			// A vehicle or object that the player aims at is no ped, so it gives null.
-			if(Game.Player.IsAiming && player.GetTargetedEntity() is Ped && (player.GetTargetedEntity() as Ped).Exists())
+			if(Game.Player.IsAiming && (player.GetTargetedEntity() as Ped)?.Exists() == true)
 			{
 				return player.GetTargetedEntity() as Ped;
 			}
