@@ -127,10 +127,10 @@ namespace braraNor
             // Can* flags. Any change made by DisableOptions lasts only until the next tick.
             if (open)
             {
-                // Item slots are fixed by the order of AddItem in Initialize: 0 follow, 1 stand, 2
-                // knees, 3 ground, 4 blip, 5 hands up, 6 kill, 7 free. Changing that order breaks
-                // these hard-coded indexes and the casts to UIMenuCheckboxItem.
-                if ((menu_Options[selected].MenuItems[0] as UIMenuCheckboxItem).Checked) // Follow player on/off options
+                // Item slots are fixed by the order of AddItem in Initialize, as HostageOptions
+                // names them. Changing that order breaks these indexes and the casts to
+                // UIMenuCheckboxItem.
+                if ((menu_Options[selected].MenuItems[(int)HostageOptions._FOLLOW] as UIMenuCheckboxItem).Checked) // Follow player on/off options
                 {
                     Main.hostage_List[selected].Follow();
                 }
@@ -139,7 +139,7 @@ namespace braraNor
                     Main.hostage_List[selected].StopFollow();
                 }
 
-                if ((menu_Options[selected].MenuItems[4] as UIMenuCheckboxItem).Checked) // Toggle blip
+                if ((menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_BLIP] as UIMenuCheckboxItem).Checked) // Toggle blip
                 {
                     Main.hostage_List[selected].CreateBlip();
                 }
@@ -148,7 +148,7 @@ namespace braraNor
                     Main.hostage_List[selected].RemoveBlip();
                 }
 
-                if ((menu_Options[selected].MenuItems[5] as UIMenuCheckboxItem).Checked) // Toggle hands up
+                if ((menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_HANDS_UP] as UIMenuCheckboxItem).Checked) // Toggle hands up
                 {
                     Main.hostage_List[selected].HandsUp();
                 }
@@ -157,20 +157,20 @@ namespace braraNor
                     Main.hostage_List[selected].StopHandsUp();
                 }
 
-                if (Main.hostage_List[selected].CanFollow) menu_Options[selected].MenuItems[0].Enabled = true;
-                else menu_Options[selected].MenuItems[0].Enabled = false;
+                if (Main.hostage_List[selected].CanFollow) menu_Options[selected].MenuItems[(int)HostageOptions._FOLLOW].Enabled = true;
+                else menu_Options[selected].MenuItems[(int)HostageOptions._FOLLOW].Enabled = false;
 
-                if (Main.hostage_List[selected].CanStandUp) menu_Options[selected].MenuItems[1].Enabled = true;
-                else menu_Options[selected].MenuItems[1].Enabled = false;
+                if (Main.hostage_List[selected].CanStandUp) menu_Options[selected].MenuItems[(int)HostageOptions._STAND].Enabled = true;
+                else menu_Options[selected].MenuItems[(int)HostageOptions._STAND].Enabled = false;
 
-                if (Main.hostage_List[selected].CanGoOnKnees) menu_Options[selected].MenuItems[2].Enabled = true;
-                else menu_Options[selected].MenuItems[2].Enabled = false;
+                if (Main.hostage_List[selected].CanGoOnKnees) menu_Options[selected].MenuItems[(int)HostageOptions._KNEES].Enabled = true;
+                else menu_Options[selected].MenuItems[(int)HostageOptions._KNEES].Enabled = false;
 
-                if (Main.hostage_List[selected].CanGoOnGround) menu_Options[selected].MenuItems[3].Enabled = true;
-                else menu_Options[selected].MenuItems[3].Enabled = false;
+                if (Main.hostage_List[selected].CanGoOnGround) menu_Options[selected].MenuItems[(int)HostageOptions._GROUND].Enabled = true;
+                else menu_Options[selected].MenuItems[(int)HostageOptions._GROUND].Enabled = false;
 
-                if (Main.hostage_List[selected].CanPutHandsUp) menu_Options[selected].MenuItems[5].Enabled = true;
-                else menu_Options[selected].MenuItems[5].Enabled = false;  
+                if (Main.hostage_List[selected].CanPutHandsUp) menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_HANDS_UP].Enabled = true;
+                else menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_HANDS_UP].Enabled = false;  
             }
 
             pool_Menu.ProcessMenus();
@@ -195,10 +195,10 @@ namespace braraNor
 
             if (MenuSelectionKeyDown(this, menu_Options[selected], Keys.Return, (int)HostageOptions._FOLLOW, e)) // follow player on/off options
             {
-                if ((menu_Options[selected].MenuItems[0] as UIMenuCheckboxItem).Checked)
-                    (menu_Options[selected].MenuItems[0] as UIMenuCheckboxItem).Checked = false;
+                if ((menu_Options[selected].MenuItems[(int)HostageOptions._FOLLOW] as UIMenuCheckboxItem).Checked)
+                    (menu_Options[selected].MenuItems[(int)HostageOptions._FOLLOW] as UIMenuCheckboxItem).Checked = false;
                 else
-                    (menu_Options[selected].MenuItems[0] as UIMenuCheckboxItem).Checked = true;
+                    (menu_Options[selected].MenuItems[(int)HostageOptions._FOLLOW] as UIMenuCheckboxItem).Checked = true;
             }
 
             if (MenuSelectionKeyDown(this, menu_Options[selected], Keys.Return, (int)HostageOptions._STAND, e)) // hostage stand up
@@ -211,18 +211,18 @@ namespace braraNor
 
             if (MenuSelectionKeyDown(this, menu_Options[selected], Keys.Return, (int)HostageOptions._TOGGLE_BLIP, e)) // Toggle blip
             {
-                if ((menu_Options[selected].MenuItems[4] as UIMenuCheckboxItem).Checked)
-                    (menu_Options[selected].MenuItems[4] as UIMenuCheckboxItem).Checked = false;
+                if ((menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_BLIP] as UIMenuCheckboxItem).Checked)
+                    (menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_BLIP] as UIMenuCheckboxItem).Checked = false;
                 else
-                    (menu_Options[selected].MenuItems[4] as UIMenuCheckboxItem).Checked = true;
+                    (menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_BLIP] as UIMenuCheckboxItem).Checked = true;
             }
 
             if (MenuSelectionKeyDown(this, menu_Options[selected], Keys.Return, (int)HostageOptions._TOGGLE_HANDS_UP, e))
             {
-                if ((menu_Options[selected].MenuItems[5] as UIMenuCheckboxItem).Checked)
-                    (menu_Options[selected].MenuItems[5] as UIMenuCheckboxItem).Checked = false;
+                if ((menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_HANDS_UP] as UIMenuCheckboxItem).Checked)
+                    (menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_HANDS_UP] as UIMenuCheckboxItem).Checked = false;
                 else
-                    (menu_Options[selected].MenuItems[5] as UIMenuCheckboxItem).Checked = true;
+                    (menu_Options[selected].MenuItems[(int)HostageOptions._TOGGLE_HANDS_UP] as UIMenuCheckboxItem).Checked = true;
             }
 
             if (MenuSelectionKeyDown(this, menu_Options[selected], Keys.Return, (int)HostageOptions._KNEES, e)) // hostage to get on knees
