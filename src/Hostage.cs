@@ -420,10 +420,7 @@ namespace braraNor
 
         private string ReturnName()
         {
-            string name1 = GenerateFirstname();
-            string name2 = GenerateSurname();
-
-            return (name1 + ' ' + name2);
+            return GenerateFirstname() + ' ' + GenerateSurname();
         }
         /// <summary>
         /// Main.Rand has an exclusive upper bound, so number falls in 0..29 and case 30 is never

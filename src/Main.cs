@@ -109,8 +109,7 @@ namespace braraNor
 
 		public static int Rand(int min, int max)
 		{
-			int n = rand.Next(min, max);
-			return n;
+			return rand.Next(min, max);
 		}
 		public static string ReturnGender(Ped ped)
 		{
